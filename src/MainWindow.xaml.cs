@@ -155,7 +155,7 @@ namespace ConfigPritetro
             var dialog = new CommonOpenFileDialog();
             // The dialog opens in the folder shown in Global, resolved against the current
             // directory when it is relative.
-            dialog.InitialDirectory = Path.GetFullPath(Global.Text);
+            dialog.InitialDirectory = Path.GetFullPath(Path.Combine(".", Global.Text));
 
             TextBox target = null;
             switch ((sender as Button).Name)
